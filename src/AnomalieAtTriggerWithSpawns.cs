@@ -1,6 +1,5 @@
 using Animancer;
 using System.Collections.Generic;
-using Unity.VisualScripting;
 using UnityEngine;
 
 /// <summary>

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using static Micosmo.SensorToolkit.Sensor;
-using UnityEngine.Events;
 using Micosmo.SensorToolkit;
 
 /// <summary>

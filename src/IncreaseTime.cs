@@ -34,9 +34,7 @@ public class IncreaseTime : MonoBehaviour
         if(activeGrowing)
         {
             growStepTime += Time.deltaTime;
-            // Limit check runs before increment, so with maxSteps 20 it grows 21 times: scale
-            // rises by 21 when sizePerStep is 1.
-            if (growStepTime >= growStepTimer && maxSteps >= step)
+            if (growStepTime >= growStepTimer && maxSteps > step)
             {
                 step++;
                 growStepTime = 0;
@@ -49,8 +47,8 @@ public class IncreaseTime : MonoBehaviour
     {
         activeGrowing = false;
         step = 0;
-        // Restores the scale captured at Start; growth time is not cleared, so the next step may
-        // come early.
+        growStepTime = 0;
+        // Restores the scale captured at Start.
         increasingGameobject.transform.localScale = startSize;
     }
 
