@@ -24,6 +24,9 @@ namespace ValviTia.Anomalie
 
         private Entity[] entities;
 
+        /// <summary>
+        /// The entity activated this round; the first round has none.
+        /// </summary>
         private Entity activeAnomalie;
 
         private SaveData saveData;
@@ -37,7 +40,6 @@ namespace ValviTia.Anomalie
 
         void Start()
         {
-            // The first round has no anomaly.
             entities = FindObjectsByType<Entity>(FindObjectsInactive.Include, FindObjectsSortMode.None);
 
             saveData = File.Exists(SavePath) ? JsonUtility.FromJson<SaveData>(File.ReadAllText(SavePath)) : new SaveData { foundAnomaliesIDs = new List<string>() };

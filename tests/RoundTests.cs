@@ -56,6 +56,7 @@ public class RoundTests : SceneTest
     public void A_dead_player_starts_again_with_no_anomaly_and_no_round_counted()
     {
         Engine.Frame(Frame);
+        UnityEngine.Random.InitState(2);
         for (var round = 0; round < 50 && !Example.Anomalien[0].activeSelf; round++)
         {
             GameController.Instance.RoundDone(false);
