@@ -79,8 +79,9 @@ public static class Example
         options.AddComponent<SetVolume>();
         var camera = new GameObject("Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
-        camera.AddComponent<Volume>().profile = new VolumeProfile();
-        camera.GetComponent<Volume>().profile.Add<ColorAdjustments>();
+        var volume = camera.AddComponent<Volume>();
+        volume.profile = new VolumeProfile();
+        volume.profile.Add<ColorAdjustments>();
 
         Trigger("AnomaliePort", AnomalieDoor, new Vector3(1, 2, 1)).AddComponent<StartEndDoor>().Set("firstPersonController", controller).Set("portPosition", startPoint).Set("isAnomaliePort", true);
         Trigger("NormalPort", NormalDoor, new Vector3(1, 2, 1)).AddComponent<StartEndDoor>().Set("firstPersonController", controller).Set("portPosition", startPoint);

@@ -92,12 +92,7 @@ namespace UnityEngine
         /// </summary>
         public static T Set<T>(this T target, string field, object value)
         {
-            var type = target.GetType();
-            while (type.GetField(field, Members) == null)
-            {
-                type = type.BaseType;
-            }
-            type.GetField(field, Members).SetValue(target, value);
+            Declared(target.GetType(), type => type.GetField(field, Members)).SetValue(target, value);
             return target;
         }
 
@@ -152,12 +147,22 @@ namespace UnityEngine
         /// </summary>
         private static void Send(MonoBehaviour script, string message, params object[] args)
         {
-            var type = script.GetType();
-            while (type != null && type.GetMethod(message, Members) == null)
+            Declared(script.GetType(), type => type.GetMethod(message, Members))?.Invoke(script, BindingFlags.DoNotWrapExceptions, null, args, null);
+        }
+
+        /// <summary>
+        /// The member that the type or its nearest base class declares, private ones included.
+        /// </summary>
+        private static T Declared<T>(System.Type type, System.Func<System.Type, T> lookup) where T : MemberInfo
+        {
+            for (; type != null; type = type.BaseType)
             {
-                type = type.BaseType;
+                if (lookup(type) is T member)
+                {
+                    return member;
+                }
             }
-            type?.GetMethod(message, Members).Invoke(script, BindingFlags.DoNotWrapExceptions, null, args, null);
+            return null;
         }
     }
 }
