@@ -33,7 +33,10 @@ public class DetectedController : MonoBehaviour
     private void OnReset(object sender, System.EventArgs e)
     {
         isDetected = false;
-        detectedLight.gameObject.SetActive(false);
+        if (detectedLight != null)
+        {
+            detectedLight.gameObject.SetActive(false);
+        }
         triggerd = false;
         waitTime = 0;
         enableOnDetectGO.SetActive(false);

@@ -29,13 +29,13 @@ public class LateTrigger : MonoBehaviour
     {
         triggerZone.onTriggerActive += OnTriggerActive;
 
-        // Clearing anomalies undoes the swap and rearms the trigger.
+        // Clearing anomalies stops the knocking, undoes the swap and rearms the trigger.
         GameController.Instance.onClearAnomalien += OnClearAnomalien;
     }
 
     private void OnClearAnomalien(object sender, System.EventArgs e)
     {
-        
+        StopAllCoroutines();
         foreach(var clearGO in activeGameObjectList)
         {
             clearGO.SetActive(false);

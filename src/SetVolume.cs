@@ -8,6 +8,11 @@ public class SetVolume : MonoBehaviour
         RefreshAudioVolume();
     }
 
+    private void OnDestroy()
+    {
+        OptionsController.Instance.onVolumeChanged -= OnVolumeChanged;
+    }
+
     private void OnVolumeChanged(object sender, float e)
     {
         RefreshAudioVolume();

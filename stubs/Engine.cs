@@ -41,7 +41,7 @@ namespace UnityEngine
 
             Scripts.Where(script => script.live && script.started).ToList().ForEach(script => Send(script, "Update"));
 
-            foreach (var routine in waiting)
+            foreach (var routine in waiting.Where(routines.Contains))
             {
                 if (!routine.owner.gameObject.activeInHierarchy)
                 {
@@ -102,6 +102,8 @@ namespace UnityEngine
             routines.Add(routine);
             Step(routine);
         }
+
+        internal static void StopCoroutines(MonoBehaviour owner) => routines.RemoveAll(routine => routine.owner == owner);
 
         /// <summary>
         /// Runs a coroutine to its next yield: WaitForSeconds counts frame time, anything else waits a

@@ -118,6 +118,8 @@ namespace UnityEngine
         internal bool awoken, live, started;
 
         public void StartCoroutine(System.Collections.IEnumerator routine) => Engine.StartCoroutine(this, routine);
+
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class Transform : Component

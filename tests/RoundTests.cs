@@ -79,6 +79,7 @@ public class RoundTests : SceneTest
         var eyes = new GameObject("Eyes");
         eyes.SetActive(false);
         var watcher = Add<DetectedController>("Watcher", Example.Anomalien[0].transform.parent).Set("detectSound", sound).Set("detectedLight", light).Set("enableOnDetectGO", eyes);
+        Add<DetectedController>("Unlit", watcher.transform.parent).Set("enableOnDetectGO", eyes);
         var sensor = Add<SeeingYou>("Sensor");
         Engine.Frame(Frame);
         Assert.Equal("Bright", LightmapSettings.lightmaps[0].lightmapColor.name);

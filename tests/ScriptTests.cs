@@ -80,6 +80,9 @@ public class ScriptTests : SceneTest
         Engine.Frame(Frame);
         Enter();
         Assert.True(knock.isPlaying);
+        GameController.Instance.PlayerDied();
+        Play(3.5f);
+        Assert.True(!broken.activeSelf && whole.activeSelf);
     }
 
     [Fact]
