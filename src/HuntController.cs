@@ -73,8 +73,8 @@ public class HuntController : MonoBehaviour
     /// The move sound restarts every second, beginning half a second into its clip.
     /// </summary>
     private float moveSoundTimeStart = 0.5f;
-    private float moveSoundTime;
-    private float moveSoundTimer = 1f;
+    private float moveSoundTimer;
+    private float moveSoundTime = 1f;
 
     private float stopSoundWaitTimer;
 
@@ -116,10 +116,10 @@ public class HuntController : MonoBehaviour
 
             if(aiPath.canMove && moveSound != null)
             {
-                moveSoundTime += Time.deltaTime;
-                if (moveSoundTime >= moveSoundTimer)
+                moveSoundTimer += Time.deltaTime;
+                if (moveSoundTimer >= moveSoundTime)
                 {
-                    moveSoundTime = 0;
+                    moveSoundTimer = 0;
                     moveSound.time = this.moveSoundTimeStart;
                     moveSound.Play();
                 }
