@@ -26,10 +26,8 @@ public class StartEndDoor : MonoBehaviour
             Vector3 relativePosition = transform.InverseTransformPoint(firstPersonController.transform.position);
             Vector3 worldPosition = portPosition.TransformPoint(relativePosition);
 
-            var initRotation = firstPersonController.transform.rotation;
             // Adds a 270 degree yaw, which must match the port's facing relative to this door.
-            var newRotation = initRotation * Quaternion.Euler(0, 270, 0f);
-            firstPersonController.transform.rotation = newRotation;
+            firstPersonController.transform.rotation *= Quaternion.Euler(0, 270, 0f);
 
             firstPersonController.TeleportTo(worldPosition);
             GameController.Instance.RoundDone(isAnomaliePort);
