@@ -50,13 +50,13 @@ public class AnimationAnomalie : Entity
     {
         // Captures the target object's position, not this entity's, so reset returns that object
         // to its scene placement.
-        startPosition = new Vector3(gameObjectForAnomalie.transform.position.x, gameObjectForAnomalie.transform.position.y, gameObjectForAnomalie.transform.position.z);
+        startPosition = gameObjectForAnomalie.transform.position;
     }
 
     internal override void ResetAnomalie()
     {
         anomalieIsActive = false;
-        gameObjectForAnomalie.transform.position = new Vector3(startPosition.x, startPosition.y, startPosition.z);
+        gameObjectForAnomalie.transform.position = startPosition;
 
         // Objects that are hidden in the normal state stay hidden after reset until the anomaly
         // shows them.
